@@ -52,7 +52,7 @@ namespace Fuse
         /// <exception cref="COMException">When no present medium is attached.</exception>
         public void ConnectToMedia()
         {
-            if (this.ConnectionId == null || !this.mediumPresent)
+            if (!this.mediumPresent)
             {
                 throw new COMException("No medium present on connection id: " + this.ConnectionId);
             }
