@@ -199,7 +199,7 @@ namespace Nokia.CareSuite.ProductAdaptation
             // old state through GetState.
             this.state = new WezenState(this.selectedWezenConnection.ConnectionId, this.selectedWezenConnection.ProductConnected, false);
 
-            this.selectedWezenConnection.ConnectionStateChanged += this.SelectedFuseConnectionChanged;
+            this.selectedWezenConnection.ConnectionStateChanged += this.SelectedWezenConnectionChanged;
             this.dataPackage.CurrentDataPackageChanged += this.CurrentDataPackageChanged;
 
             // Replays the current connection once, so a product that is already connected is
@@ -207,7 +207,7 @@ namespace Nokia.CareSuite.ProductAdaptation
             var e = new WezenConnectionStateChangedEventArgs(this.selectedWezenConnection.ConnectionId, this.selectedWezenConnection.ProductConnected);
             // A null sender marks this as the initial replay rather than a real event from the
             // connection.
-            this.SelectedFuseConnectionChanged(null, e);
+            this.SelectedWezenConnectionChanged(null, e);
         }
 
         /// <summary>
@@ -236,11 +236,11 @@ namespace Nokia.CareSuite.ProductAdaptation
         #endregion
 
         /// <summary>
-        /// Selecteds the wezen connection event handler.
+        /// Handles a change of the selected wezen connection.
         /// </summary>
         /// <param name="sender"> The sender. </param>
         /// <param name="e"> The <see cref="WezenConnectionStateChangedEventArgs"/> instance containing the event data. </param>
-        private void SelectedFuseConnectionChanged(object sender, WezenConnectionStateChangedEventArgs e)
+        private void SelectedWezenConnectionChanged(object sender, WezenConnectionStateChangedEventArgs e)
         {
             Tracer<Wezen>.WriteVerbose("Selected connection changed. ConnectionId: {0}, ProductConnected: {1}", e.ConnectionId, e.ProductConnected);
 
@@ -395,7 +395,7 @@ namespace Nokia.CareSuite.ProductAdaptation
                 {
                     // Release managed resources
                     this.dataPackage.CurrentDataPackageChanged -= this.CurrentDataPackageChanged;
-                    this.selectedWezenConnection.ConnectionStateChanged -= this.SelectedFuseConnectionChanged;
+                    this.selectedWezenConnection.ConnectionStateChanged -= this.SelectedWezenConnectionChanged;
                      
                     // The adapter is released before the connection it wraps is detached and
                     // released.
