@@ -102,8 +102,7 @@ namespace Nokia.CareSuite.ProductAdaptation
             {
                 // Throws InvalidOperationException before Initialize, so all three state
                 // properties need Initialize to have been called first.
-                WezenState state = this.GetState();
-                return state.ConnectionId;
+                return this.GetState().ConnectionId;
             }
         }
 
@@ -115,8 +114,7 @@ namespace Nokia.CareSuite.ProductAdaptation
         {
             get
             {
-                WezenState state = this.GetState();
-                return state.IsProductConnected;
+                return this.GetState().IsProductConnected;
             }
         }
 
@@ -130,8 +128,7 @@ namespace Nokia.CareSuite.ProductAdaptation
         {
             get
             {
-                WezenState state = this.GetState();
-                return state.IsReady;
+                return this.GetState().IsReady;
             }
         }
 
@@ -300,7 +297,6 @@ namespace Nokia.CareSuite.ProductAdaptation
             }
 
             Tracer<Wezen>.WriteInformation("Setting data package.");
-            string correctCasedVplPath = e.DataPackageInfo.VplPath;
 
             // Every exception is caught, so a package that fails to load is only traced and never
             // reaches the code that raised the event.
@@ -314,7 +310,7 @@ namespace Nokia.CareSuite.ProductAdaptation
                     this.wezenVariantConfiguration = null;
                 }
 
-                this.wezenVariantConfiguration = this.helpers.CreateWezenVariantConfiguration(correctCasedVplPath);
+                this.wezenVariantConfiguration = this.helpers.CreateWezenVariantConfiguration(e.DataPackageInfo.VplPath);
                 // The configuration is stored before Initialize, so a failed Initialize leaves a
                 // configuration that was created but not initialized.
                 this.wezenVariantConfiguration.Initialize();
